@@ -288,13 +288,12 @@ namespace Stars {
             return tex;
         }
         /// <summary>
-        /// Byte subtraction wraps in unchecked code. A channel below howMany comes out near 255
-        /// instead of 0.
+        /// Darkens each colour channel by howMany. A channel below howMany stops at 0.
         /// </summary>
         public static Color decreaseAllChannels(Color clr, byte howMany) {
-            clr.R -= howMany;
-            clr.G -= howMany;
-            clr.B -= howMany;
+            clr.R = (byte)Math.Max(clr.R - howMany, 0);
+            clr.G = (byte)Math.Max(clr.G - howMany, 0);
+            clr.B = (byte)Math.Max(clr.B - howMany, 0);
             return clr;
         }
     }

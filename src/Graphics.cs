@@ -152,8 +152,8 @@ namespace Stars {
         public bool update(Vector2 mousePos, bool isDown) {
             if (mousePos.X >= pos.X && mousePos.X <= pos.X + tex.Width && mousePos.Y >= pos.Y && mousePos.Y <= pos.Y + tex.Height) {
                 if (isDown) {
-                    // 101 and 50 darken on press and hover. A channel below that amount wraps
-                    // around, per decreaseAllChannels.
+                    // 101 and 50 darken on press and hover. A channel below that amount stops
+                    // at 0, per decreaseAllChannels.
                     clr = Game.decreaseAllChannels(color, 101);
                 } else {
                     clr = Game.decreaseAllChannels(color, 50);

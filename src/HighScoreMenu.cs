@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 using ELBENOR;
 using Microsoft.Xna.Framework;
@@ -27,7 +28,7 @@ namespace Stars
         {
             tb = new TextBox(new Vector2(100, Game.screenHeight - 60), dev, Color.DarkBlue, 510);
 
-            db = new DataBase(contentDir + "\\scores.txt", new string[]{"Name", "Score"}, ',', '"');
+            db = new DataBase(Path.Combine(contentDir, "scores.txt"), new string[]{"Name", "Score"}, ',', '"');
         }
 
         public void add(string who, ulong value)
@@ -62,7 +63,7 @@ namespace Stars
                             break;
                         }
                     }
-                    catch { db.remove(i); }
+                    catch { db.remove(i); i--; }
                 }
                 else
                 {

@@ -12,7 +12,7 @@ namespace Stars {
         public string[] newFileLines;
 
         public JConfig(string config, string[] startingLines) {
-            path = Directory.GetCurrentDirectory() + "\\" + config;
+            path = Path.Combine(Directory.GetCurrentDirectory(), config);
             newFileLines = startingLines;
             checkFile();
             initLines();

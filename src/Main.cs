@@ -86,7 +86,7 @@ namespace Stars
 
         private void initFile()
         {
-            config = new JConfig(Content.RootDirectory + "\\settings.txt", new string[] {
+            config = new JConfig(Path.Combine(Content.RootDirectory, "settings.txt"), new string[] {
                                                                             string.Format("// Stars.exe config file made at {0}", DateTime.Now),
                                                                             "// Comments are marked with a \"//\".",
                                                                             "// Everything is case-sentisive."});
@@ -257,8 +257,8 @@ namespace Stars
 
 
             string s = "screenshot_" + Program.getFileTime() + ".png";
-            string p = path + "\\" + Content.RootDirectory + "\\screenshots";
-            string pf = p + "\\" + s;
+            string p = Path.Combine(path, Content.RootDirectory, "screenshots");
+            string pf = Path.Combine(p, s);
 
             // The screenshots folder under the content root is created on first use.
             if (!File.Exists(pf))

@@ -57,7 +57,7 @@ namespace ELBENOR
         public DataBase(string dbpath, string[] data, char splitCharacter = ' ', char hookCharacter = '\"')
         {
             // The path is resolved against the current directory when the database is constructed.
-            path = Directory.GetCurrentDirectory() + "\\" + dbpath;
+            path = System.IO.Path.Combine(Directory.GetCurrentDirectory(), dbpath);
             columns = data;
             splitChar = splitCharacter;
             hookChar = hookCharacter;
