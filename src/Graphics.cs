@@ -377,10 +377,10 @@ namespace Stars {
             pos = new Vector2(r.Next(Game.map.Width - tex.Width), r.Next(Game.map.Height - tex.Height));
         }
         public void update(Player p) {
-            if (pos.X + tex.Width > p.pos.X &&
-                pos.X < p.pos.X + p.tex.Width &&
-                pos.Y + tex.Height > p.pos.Y &&
-                pos.Y < p.pos.Y + p.tex.Height &&
+            if (pos.X + tex.Width > p.pos.X - p.tex.Width / 2 &&
+                pos.X < p.pos.X + p.tex.Width / 2 &&
+                pos.Y + tex.Height > p.pos.Y - p.tex.Height / 2 &&
+                pos.Y < p.pos.Y + p.tex.Height / 2 &&
                 p.vel.X > -maxVel && p.vel.X < maxVel && p.vel.Y > -maxVel && p.vel.Y < maxVel)
             {
                 acomplished = true;

@@ -85,14 +85,13 @@ namespace Stars {
             obj = (float)dummy;
         }
         /// <summary>
-        /// Appends key=value by rewriting the whole file. A one-line file (including an empty one)
-        /// is first replaced with newFileLines. Otherwise the last line is dropped, because the
-        /// trailing newline leaves an empty last entry.
+        /// Appends key=value by rewriting the whole file. An empty file is first replaced with
+        /// newFileLines. Otherwise an empty last entry, left by a trailing newline, is dropped.
         /// </summary>
         public void set(string key, object value) {
             checkFile();
-            byte skip = 1;
-            if (lines.Length == 1) {
+            byte skip = (byte)(lines[lines.Length - 1] == "" ? 1 : 0);
+            if (lines.Length == 1 && skip == 1) {
                 lines = newFileLines;
                 skip = 0;
             }

@@ -56,7 +56,7 @@ namespace Stars {
                     // once; text grows by at most limitLength characters.
                     if (!keysPressed.contains(k) && text.Length < limitLength) {
                         if (k == Keys.Space)     text += " ";
-                        else                     text += k;
+                        else if (k >= Keys.A && k <= Keys.Z || k >= Keys.D0 && k <= Keys.D9) text += (char)k;
                     }
                 }
             }

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ELBENOR;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Stars.Tests {
@@ -38,14 +41,42 @@ namespace Stars.Tests {
             HighScoreMenu menu = new HighScoreMenu(Shared.Main.GraphicsDevice, dir);
             menu.add("new", 100);
             Assert.Equal(new string[] { "new", "ok" }, stored(dir).Select(r => r[0]));
+
+            File.WriteAllText(Path.Combine(dir, "scores.txt"), "\"bad\",\"abc\"");
+            menu = new HighScoreMenu(Shared.Main.GraphicsDevice, dir);
+            menu.add("new", 100);
+            Assert.Equal(new string[] { "new" }, stored(dir).Select(r => r[0]));
         }
 
         [Fact]
-        public void aNameWithTheHookCharacterComesBackAfterReading() {
+        public void aFieldWithTheHookOrSplitCharacterComesBackAfterReading() {
             string dir = freshDir();
             HighScoreMenu menu = new HighScoreMenu(Shared.Main.GraphicsDevice, dir);
             menu.add("say \"hi\", bob", 42);
             Assert.Equal(new string[] { "say \"hi\", bob", "42" }, stored(dir)[0]);
+            DataBase db = new DataBase(Path.Combine(dir, "notes.txt"), new string[] { "Name", "Note" });
+            db.add(new string[] { "bob", "two words" });
+            Assert.Equal(new string[] { "bob", "two words" }, db.Rows[0]);
+        }
+
+        [Fact]
+        public void aTypedNameKeepsLettersAndDigitsOnlyAndEnterStoresItWithTheScore() {
+            string dir = freshDir();
+            HighScoreMenu menu = new HighScoreMenu(Shared.Main.GraphicsDevice, dir);
+            menu.justView = false;
+            menu.score = 700;
+            MethodInfo setKeys = typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static);
+            Keys[][] frames = { new[] { Keys.LeftShift }, new[] { Keys.LeftShift, Keys.B }, new Keys[0], new[] { Keys.D7 }, new[] { Keys.OemPeriod }, new[] { Keys.Enter } };
+            try {
+                foreach (Keys[] frame in frames) {
+                    setKeys.Invoke(null, new object[] { new List<Keys>(frame) });
+                    menu.update(false);
+                }
+            } finally {
+                setKeys.Invoke(null, new object[] { new List<Keys>() });
+            }
+            Assert.True(menu.justView);
+            Assert.Equal(new string[] { "B7", "700" }, stored(dir)[0]);
         }
     }
 }

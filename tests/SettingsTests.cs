@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -30,6 +31,18 @@ namespace Stars.Tests {
             Assert.Equal(0.5f, speed);
             Assert.Equal("large", name);
             Assert.Equal(0.25f, slow);
+        }
+
+        [Theory]
+        [InlineData("map=large")]
+        [InlineData("// a\nmap=large")]
+        public void aLastLineWithoutNewlineStaysWhenADefaultIsAdded(string text) {
+            string file = Path.Combine(Shared.Main.Content.RootDirectory, "nonewline.txt");
+            File.WriteAllText(file, text.Replace("\n", System.Environment.NewLine));
+            JConfig config = new JConfig(file, new string[] { "// header" });
+            int width = 0;
+            config.get("width", 800, ref width);
+            Assert.Equal(text.Split('\n').Concat(new string[] { "width=800" }), File.ReadAllLines(file));
         }
 
         [Theory]

@@ -85,7 +85,7 @@ namespace ELBENOR
                 place += 1;
             }
             // Drops the trailing split character from the last field.
-            lin[place - 1] = lin[place - 1].Split(splitChar)[0];
+            lin[place - 1] = lin[place - 1].Remove(lin[place - 1].Length - 1);
 
             string newline = "";
             for (int i = 0; i < lin.Length; i++)
@@ -194,7 +194,8 @@ namespace ELBENOR
             {
                 n += getWriteString(lines[i]) + Environment.NewLine;
             }
-            n += getWriteString(lines[lines.Length - 1]);
+            if (lines.Length > 0)
+                n += getWriteString(lines[lines.Length - 1]);
 
             checkFile();
             using (StreamWriter sw = new StreamWriter(path))
