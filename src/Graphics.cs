@@ -36,10 +36,10 @@ namespace Stars {
                 return (byte)chnl;
             }
         }
-        Channel d;
-        Channel u;
-        Channel c;
-        Channel k;
+        Channel red;
+        Channel green;
+        Channel blue;
+        Channel alpha;
         public FlashingSprite(GraphicsDevice device, Color color, int width, int height, Vector2 position, byte intensity = 1) {
             clr = color;
             pos = position;
@@ -47,16 +47,16 @@ namespace Stars {
             tex = Game.emptyTexture(width, height, clr, device);
         }
         public void reset(byte intensity) {
-            d = new Channel(intensity);
-            u = new Channel(intensity);
-            c = new Channel(intensity);
-            k = new Channel(intensity);
+            red = new Channel(intensity);
+            green = new Channel(intensity);
+            blue = new Channel(intensity);
+            alpha = new Channel(intensity);
         }
         public void update() {
-            clr.R = d.affectChannel(clr.R);
-            clr.G = u.affectChannel(clr.G);
-            clr.B = c.affectChannel(clr.B);
-            clr.A = k.affectChannel(clr.A);
+            clr.R = red.affectChannel(clr.R);
+            clr.G = green.affectChannel(clr.G);
+            clr.B = blue.affectChannel(clr.B);
+            clr.A = alpha.affectChannel(clr.A);
         }
         public void draw(SpriteBatch sb) {
             sb.Draw(tex, pos, clr);
@@ -127,7 +127,7 @@ namespace Stars {
         public Vector2 textPos;
         public SpriteFont font;
         public string text;
-        private Color clr; // modify
+        private Color currentColor;
         MousePressed button = new MousePressed();
         /// <summary>
         /// When no size is given, the width is estimated at 15 pixels per character plus 14.
@@ -146,7 +146,7 @@ namespace Stars {
             font = sFont;
             text = s;
             color = clr;
-            this.clr = clr;
+            currentColor = clr;
             textPos = new Vector2(pos.X + 2, pos.Y - 2);
         }
         public bool update(Vector2 mousePos, bool isDown) {
@@ -154,29 +154,26 @@ namespace Stars {
                 if (isDown) {
                     // 101 and 50 darken on press and hover. A channel below that amount stops
                     // at 0, per decreaseAllChannels.
-                    clr = Game.decreaseAllChannels(color, 101);
+                    currentColor = Game.decreaseAllChannels(color, 101);
                 } else {
-                    clr = Game.decreaseAllChannels(color, 50);
+                    currentColor = Game.decreaseAllChannels(color, 50);
                 }
                 // Clicks count only while the cursor is over the button. Leaving it clears the
                 // latched press, so dragging off cancels the click.
                 return button.pressed(isDown);
             }
-            clr = color;
+            currentColor = color;
             button.pressed(false);
             return false;
         }
         public void draw(SpriteBatch sb) {
-            sb.Draw(tex, pos, clr);
+            sb.Draw(tex, pos, currentColor);
             sb.DrawString(font, text, textPos, Color.White);
         }
     }
     class AsteroidMiniMap {
         public const int width = 120;
-        /// <summary>
-        /// Holds 90 degrees in radians, despite its name.
-        /// </summary>
-        static public float nineteendegrees = MathHelper.ToRadians(90);
+        static public float ninetyDegrees = MathHelper.ToRadians(90);
         public const int height = 80;
         public Texture2D dot;
         public Texture2D tex;
@@ -219,7 +216,7 @@ namespace Stars {
             float angle = track.ToRadians();
             // The target marker sits a fixed distance from the panel centre, rotated toward the
             // target.
-            target = Snow.rotate(angle + nineteendegrees, asteroidDrawPos(new Vector2(width / 4 - 2, width / 4 - 2)), asteroidDrawPos(Vector2.Zero));
+            target = Snow.rotate(angle + ninetyDegrees, asteroidDrawPos(new Vector2(width / 4 - 2, width / 4 - 2)), asteroidDrawPos(Vector2.Zero));
         }
         public void draw(SpriteBatch sb) {
             sb.Begin();
@@ -332,12 +329,12 @@ namespace Stars {
         Viewport viewport;
         public Matrix transform;
         Vector2 center;
-        public int xOffSet;
-        public int yOffSet;
+        public int mapWidth;
+        public int mapHeight;
         public Camera(Viewport view, int width, int height) {
             viewport = view;
-            xOffSet = width;
-            yOffSet = height;
+            mapWidth = width;
+            mapHeight = height;
         }
         /// <summary>
         /// Keeps the view inside the map. Near an edge the camera stops and the player moves
@@ -346,16 +343,16 @@ namespace Stars {
         public void update(Vector2 pos) {
             if (pos.X < viewport.Width / 2) {
                 center.X = viewport.Width / 2;
-            } else if (pos.X > xOffSet - viewport.Width / 2) {
-                center.X = xOffSet - viewport.Width / 2;
+            } else if (pos.X > mapWidth - viewport.Width / 2) {
+                center.X = mapWidth - viewport.Width / 2;
             } else {
                 center.X = pos.X;
             }
             
             if (pos.Y < viewport.Height / 2) {
                 center.Y = viewport.Height / 2;
-            } else if (pos.Y > yOffSet - viewport.Height / 2) {
-                center.Y = yOffSet - viewport.Height / 2;
+            } else if (pos.Y > mapHeight - viewport.Height / 2) {
+                center.Y = mapHeight - viewport.Height / 2;
             } else {
                 center.Y = pos.Y;
             }
