@@ -11,17 +11,17 @@ namespace ELBENOR
         /// <summary>
         /// Parsed rows, one string array per non-empty line; Lines holds the raw lines.
         /// </summary>
-        private string[][] lines;
+        private string[][] rows;
         /// <summary>
         /// Contains rows of data.
         /// </summary>
-        public string[][] Rows { get { return lines; } }
+        public string[][] Rows { get { return rows; } }
 
-        private string[] l;
+        private string[] lines;
         /// <summary>
         /// Contains all the readed lines.
         /// </summary>
-        public string[] Lines { get { return l; } }
+        public string[] Lines { get { return lines; } }
 
         private string path;
         /// <summary>
@@ -126,12 +126,12 @@ namespace ELBENOR
         /// </summary>
         void rem(int where)
         {
-            for (int i = where + 1; i < lines.Length; i++)
+            for (int i = where + 1; i < rows.Length; i++)
             {
-                lines[i - 1] = lines[i];
+                rows[i - 1] = rows[i];
             }
-            if (lines.Length > 0)
-                Array.Resize(ref lines, lines.Length - 1);
+            if (rows.Length > 0)
+                Array.Resize(ref rows, rows.Length - 1);
         }
 
 
@@ -167,18 +167,17 @@ namespace ELBENOR
         /// <param name="where">Position to add</param>
         public void add(string[] data, int where, bool rewrite = true)
         {
-            Array.Resize(ref lines, lines.Length + 1);
-            if (where >= 0 && where < lines.Length)
+            Array.Resize(ref rows, rows.Length + 1);
+            if (where >= 0 && where < rows.Length)
             {
-                if (lines.Length - 1 > 0)
+                if (rows.Length - 1 > 0)
                 {
-                    for (int i = lines.Length - 2; i >= where; i--)
+                    for (int i = rows.Length - 2; i >= where; i--)
                     {
-                        lines[i + 1] = lines[i];
-                        lines[i].GetLength(0);
+                        rows[i + 1] = rows[i];
                     }
                 }
-                lines[where] = data;
+                rows[where] = data;
                 if (rewrite)
                     rewriteDatabase();
             }
@@ -190,12 +189,12 @@ namespace ELBENOR
         {
             // Rows are joined by newlines with none after the last row.
             string n = "";
-            for (int i = 0; i < lines.Length - 1; i++)
+            for (int i = 0; i < rows.Length - 1; i++)
             {
-                n += getWriteString(lines[i]) + Environment.NewLine;
+                n += getWriteString(rows[i]) + Environment.NewLine;
             }
-            if (lines.Length > 0)
-                n += getWriteString(lines[lines.Length - 1]);
+            if (rows.Length > 0)
+                n += getWriteString(rows[rows.Length - 1]);
 
             checkFile();
             using (StreamWriter sw = new StreamWriter(path))
@@ -246,15 +245,15 @@ namespace ELBENOR
             using (StreamReader sr = new StreamReader(path))
             {
                 // Blank lines are skipped by RemoveEmptyEntries.
-                l = sr.ReadToEnd().Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                lines = sr.ReadToEnd().Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             }
             
-            lines = new string[l.Length][];
-            for (int i = 0; i < lines.Length; i++)
+            rows = new string[lines.Length][];
+            for (int i = 0; i < rows.Length; i++)
             {
                 // Splitting on the hook character puts fields at odd indices: "Bob","1200" gives
                 // ["", Bob, ",", 1200, ""].
-                lines[i] = getReadingString(l[i].Split(hookChar));
+                rows[i] = getReadingString(lines[i].Split(hookChar));
             }
         }
 
