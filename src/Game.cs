@@ -20,7 +20,7 @@ namespace Stars {
         /// Playfield in pixels, shared through static fields so Player, PlayerTarget and the
         /// minimap read the same bounds. init replaces it through setMap.
         /// </summary>
-        public static Microsoft.Xna.Framework.Rectangle map = new Microsoft.Xna.Framework.Rectangle(0, 0, Main.screenWidth * 2, Main.screenHeight * 2);
+        public static Rectangle map = new Rectangle(0, 0, Main.screenWidth * 2, Main.screenHeight * 2);
         // Main xna.
         Main game;
         AsteroidSystem sys = new AsteroidSystem();
@@ -190,8 +190,7 @@ namespace Stars {
             }
             // A result of 1 means "yes", and the whole level is rebuilt. A result of 2 ("no") just
             // closes the box.
-            byte mbResult = resetMb.update();
-            if (mbResult == 1) {
+            if (resetMb.update() == 1) {
                 reset();
             }
         }

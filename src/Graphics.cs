@@ -79,7 +79,7 @@ namespace Stars {
         /// Thrust adds elapsed seconds to the velocity along the heading, and velocity is added to
         /// position once per frame.
         /// </summary>
-        public void update(float elasped, Asteroid[] asteroids) {
+        public void update(float elapsed, Asteroid[] asteroids) {
             KeyboardState state = Keyboard.GetState();
             if (state.IsKeyDown(Keys.Left)) {
                 rot -= 0.05f;
@@ -87,8 +87,8 @@ namespace Stars {
                 rot += 0.05f;
             }
             if (state.IsKeyDown(Keys.Up)) {
-                vel.X = (float)(vel.X + elasped * (float)Math.Cos(rot));
-                vel.Y = (float)(vel.Y + elasped * (float)Math.Sin(rot));
+                vel.X = vel.X + elapsed * (float)Math.Cos(rot);
+                vel.Y = vel.Y + elapsed * (float)Math.Sin(rot);
             }
             if (resetKey.pressed(state.IsKeyDown(resetKey.key))) {
                 // R with the ship already stopped sends it back to the origin. Otherwise it only

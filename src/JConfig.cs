@@ -99,7 +99,7 @@ namespace Stars {
                 for (int k = 0; k < lines.Length - skip; k++) {
                     sw.WriteLine(lines[k]);
                 }
-                sw.WriteLine(key.ToString() + "=" + value.ToString());
+                sw.WriteLine(key + "=" + value.ToString());
             }
             // Lines are re-read so later get calls see the key just written.
             initLines();

@@ -113,8 +113,7 @@ namespace Stars
 
             // One update with an empty GameTime runs before the first Draw. The menu step passes
             // Vector2.Zero and no click, so no button can fire.
-            GameTime gt = new GameTime();
-            game.Update(gt);
+            game.Update(new GameTime());
             
             mainMenu.update(Vector2.Zero, false);
 

@@ -84,7 +84,7 @@ namespace Stars
 
             pos = new Vector2(rand.Next(Game.screenWidth - tex.Width), rand.Next(Game.screenHeight - tex.Height));
             // Scale from 0.6 to 1.0.
-            zoom = (float)rand.Next(6, 11) / 10f;
+            zoom = rand.Next(6, 11) / 10f;
         }
 
         public void update(Vector2 center)
