@@ -92,7 +92,7 @@ namespace Stars
             pos = new Vector2(rand.Next(Game.map.X, Game.map.Width - tex.Width), rand.Next(Game.map.Y, Game.map.Height - tex.Height));
 
             // The texture holds five frames side by side; one is picked at random.
-            rect = new Rectangle(rand.Next(5) * (tex.Width / 5), 0, tex.Width / 5, tex.Height);
+            rect = new Rectangle(rand.Next(Game.asteroidsInImage) * (tex.Width / Game.asteroidsInImage), 0, tex.Width / Game.asteroidsInImage, tex.Height);
         }
         public void update()
         {
@@ -102,7 +102,7 @@ namespace Stars
         public void draw(SpriteBatch sb)
         {
             // The origin is the centre of one frame, and the sprite is drawn at twice its size.
-            sb.Draw(tex, pos, rect, Color.White, rot, new Vector2((tex.Width / 5) / 2, tex.Height / 2), 2f, SpriteEffects.None, 0);
+            sb.Draw(tex, pos, rect, Color.White, rot, new Vector2((tex.Width / Game.asteroidsInImage) / 2, tex.Height / 2), 2f, SpriteEffects.None, 0);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Stars
         
         public HighScoreMenu(GraphicsDevice dev, string contentDir)
         {
-            tb = new TextBox(new Vector2(100, Game.screenHeight - 60), dev, Color.DarkBlue, 510);
+            tb = new TextBox(new Vector2(offset, Game.screenHeight - 60), dev, Color.DarkBlue, 510);
 
             db = new DataBase(Path.Combine(contentDir, "scores.txt"), new string[]{"Name", "Score"}, ',', '"');
         }
@@ -107,7 +107,7 @@ namespace Stars
             {
                 // Row y position is (i+2)*21+10, so row 0 is at 52 and row 9 at 241.
                 int p = (i + 2) * 21 + 10;
-                sb.DrawString(font, (i+1) + ":", new Vector2(100, p), Color.Red);
+                sb.DrawString(font, (i+1) + ":", new Vector2(offset, p), Color.Red);
                 sb.DrawString(font, db.Rows[i][0], new Vector2(140, p), Color.Goldenrod);
                 sb.DrawString(font, db.Rows[i][1], new Vector2(510, p), Color.Yellow);
             }
@@ -115,7 +115,7 @@ namespace Stars
             if (!justView)
             {
                 sb.DrawString(font, "You managed a score of " + score + "ms!",
-                    new Vector2(100, Game.screenHeight - 85), Color.White);
+                    new Vector2(offset, Game.screenHeight - 85), Color.White);
                 tb.draw(sb, font);
             }
             sb.End();
