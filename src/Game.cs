@@ -183,7 +183,7 @@ namespace Stars {
             }
             // The score stops growing once the target is reached. It counts elapsed milliseconds,
             // so a lower score is better.
-            if (target.acomplished) {
+            if (target.accomplished) {
                 highscoreMenu = true;
             } else {
                 score += (ulong)gameTime.ElapsedGameTime.TotalMilliseconds;
@@ -267,7 +267,7 @@ namespace Stars {
                 spriteBatch.DrawString(font, "Rot: " + player.rot + " Radians", new Vector2(20, 60), Color.White);
                 spriteBatch.DrawString(font, "HUD: " + showHUD, new Vector2(20, 100), Color.White);
                 spriteBatch.DrawString(font, "Collisions: " + collisions, new Vector2(20, 120), Color.White);
-                spriteBatch.DrawString(font, "Won: " + target.acomplished, new Vector2(20, 140), Color.White);
+                spriteBatch.DrawString(font, "Won: " + target.accomplished, new Vector2(20, 140), Color.White);
                 spriteBatch.End();
             }
             // Counted in Draw, so FPS measures frames actually drawn, not updates.

@@ -255,7 +255,7 @@ namespace Stars {
         Vector2 mousePos;
         Vector2 pos;
         SpriteFont font;
-        public MessageBox(GraphicsDevice dev, SpriteFont sfont, Color c, string t, Texture2D cursor, bool yesno = false, bool instandShow = false) {
+        public MessageBox(GraphicsDevice dev, SpriteFont sfont, Color c, string t, Texture2D cursor, bool yesno = false, bool instantShow = false) {
             font = sfont;
             tex = Game.emptyTexture(Game.screenWidth / 3, Game.screenHeight / 3, c, dev);
             pointer = cursor;
@@ -270,7 +270,7 @@ namespace Stars {
             // Allows about 14 pixels per character for line wrapping.
             maxSize = (tex.Width - 10) / 14;
             setText(t);
-            show = instandShow;
+            show = instantShow;
         }
         public string getText() {
             string txt = "";
@@ -362,7 +362,7 @@ namespace Stars {
     class PlayerTarget {
         public Texture2D tex;
         public Vector2 pos;
-        public bool acomplished;
+        public bool accomplished;
         /// <summary>
         /// Winning needs overlap with the target and each velocity component below this in size.
         /// </summary>
@@ -380,7 +380,7 @@ namespace Stars {
                 pos.Y < p.pos.Y + p.tex.Height / 2 &&
                 p.vel.X > -maxVel && p.vel.X < maxVel && p.vel.Y > -maxVel && p.vel.Y < maxVel)
             {
-                acomplished = true;
+                accomplished = true;
             }
         }
         public void draw(SpriteBatch sb) {

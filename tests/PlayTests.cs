@@ -52,14 +52,14 @@ namespace Stars.Tests {
             target.pos = new Vector2(500, 500);
             Player player = new Player(rocket(), new Vector2(400, 500), null);
             target.update(player);
-            Assert.False(target.acomplished);
+            Assert.False(target.accomplished);
             player.pos = new Vector2(530, 530);
             player.vel = new Vector2(0, -PlayerTarget.maxVel);
             target.update(player);
-            Assert.False(target.acomplished);
+            Assert.False(target.accomplished);
             player.vel = new Vector2(0.1f, -0.1f);
             target.update(player);
-            Assert.True(target.acomplished);
+            Assert.True(target.accomplished);
         }
 
         [Fact]
